@@ -61,7 +61,9 @@ internal sealed class SetupWindow : Form {
       status.Text = "Instalación completada. Encontrarás BarberControl en el menú Inicio.";
       if (launch.Checked) {
         var info = new System.Diagnostics.ProcessStartInfo(System.IO.Path.Combine(SetupProgram.InstallDir, "BarberControl.exe")) { UseShellExecute = false };
-        System.Diagnostics.Process.Start(info);
+        // The install is already done, so a failed start gets its own message and not the install failure.
+        try { using (System.Diagnostics.Process.Start(info)) { } }
+        catch (Exception) { status.Text = "Instalación completada, pero no se pudo abrir BarberControl. Abrilo desde el menú Inicio."; }
       }
       install.Text = "Listo";
       // Swap the handler so the button now only closes the window; leaving InstallClick attached
