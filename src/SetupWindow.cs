@@ -18,9 +18,8 @@ internal sealed class SetupWindow : Form {
     FormBorderStyle = FormBorderStyle.FixedDialog;
     MaximizeBox = false;
     StartPosition = FormStartPosition.CenterScreen;
-    var stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("BarberControl.ico");
     // The icon is built from the embedded resource, then the stream is disposed.
-    using (stream) { Icon = new Icon(stream); }
+    using (var stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("BarberControl.ico")) { Icon = new Icon(stream); }
     BackColor = Color.FromArgb(20, 32, 25);
     ForeColor = Color.FromArgb(237, 239, 226);
     Font = new Font("Segoe UI", 10F);
