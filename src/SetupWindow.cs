@@ -30,7 +30,7 @@ internal sealed class SetupWindow : Form {
     };
     var title = new Label { Text = "Tu negocio, más cerca.", Location = new Point(29, 63), Size = new Size(480, 47), Font = new Font("Segoe UI", 25F, FontStyle.Bold) };
     var text = new Label { Text = "Instalá BarberControl para acceder a tu agenda, servicios y finanzas desde el escritorio.", Location = new Point(32, 122), Size = new Size(465, 53) };
-    var steps = new Label {
+    var requirements = new Label {
       Text = "Windows 10/11 · Microsoft Edge · Conexión a internet\nSe instala solo para tu usuario. No requiere permisos de administrador.",
       Location = new Point(32, 186), Size = new Size(465, 55), ForeColor = Color.FromArgb(166, 185, 160), Font = new Font("Segoe UI", 9F)
     };
@@ -43,7 +43,7 @@ internal sealed class SetupWindow : Form {
     var cancel = new Button { Text = "Cancelar", Location = new Point(32, 395), Size = new Size(120, 40), FlatStyle = FlatStyle.Flat, BackColor = Color.FromArgb(30, 45, 33), ForeColor = ForeColor };
     cancel.FlatAppearance.BorderColor = Color.FromArgb(77, 93, 63);
     cancel.Click += delegate { Close(); };
-    Controls.AddRange(new Control[] { eyebrow, title, text, steps, desktop, launch, status, install, cancel });
+    Controls.AddRange(new Control[] { eyebrow, title, text, requirements, desktop, launch, status, install, cancel });
     // Enter runs the install and Esc cancels.
     AcceptButton = install; CancelButton = cancel;
   }
